@@ -23,14 +23,22 @@ namespace NetSleep.Tests
         [Fact]
         public void ComparerOrdersNumbersAsNumbersAndTextIgnoringCase()
         {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            ListViewItemComparer ascending = new ListViewItemComparer(1, SortOrder.Ascending);
-            Assert.True(ascending.Compare(Item("9"), Item("10")) < 0);
-            Assert.True(ascending.Compare(Item("2.5"), Item("10")) < 0);
-            Assert.True(ascending.Compare(Item("lab"), Item("Office")) < 0);
-            Assert.Equal(0, ascending.Compare(Item("den"), Item("DEN")));
-            Assert.True(new ListViewItemComparer(1, SortOrder.Descending).Compare(Item("9"), Item("10")) > 0);
-            Assert.Equal(0, ascending.Compare("9", Item("10")));
+            try
+            {
+                ListViewItemComparer ascending = new ListViewItemComparer(1, SortOrder.Ascending);
+                Assert.True(ascending.Compare(Item("9"), Item("10")) < 0);
+                Assert.True(ascending.Compare(Item("2.5"), Item("10")) < 0);
+                Assert.True(ascending.Compare(Item("lab"), Item("Office")) < 0);
+                Assert.Equal(0, ascending.Compare(Item("den"), Item("DEN")));
+                Assert.True(new ListViewItemComparer(1, SortOrder.Descending).Compare(Item("9"), Item("10")) > 0);
+                Assert.Equal(0, ascending.Compare("9", Item("10")));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         static T Find<T>(Form form, string name) where T : Control
