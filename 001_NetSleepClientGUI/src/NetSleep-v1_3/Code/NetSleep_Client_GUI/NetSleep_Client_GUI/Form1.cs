@@ -1,16 +1,9 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using System.Collections.Concurrent;
 using System.Drawing;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using System.Media;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
-using System.Timers;
-using System.Threading;
 
 
 namespace NetSleep_Client_GUI
@@ -33,22 +26,22 @@ namespace NetSleep_Client_GUI
             
             if (itemX == null || itemY == null) return 0;
             
-            string s = itemX.SubItems[col].Text;
-            string w = itemY.SubItems[col].Text;
+            string textX = itemX.SubItems[col].Text;
+            string textY = itemY.SubItems[col].Text;
             int result;
             
-            double s_d, w_d;
+            double numberX, numberY;
             
-            if (double.TryParse(s, System.Globalization.NumberStyles.Float, 
-                System.Globalization.CultureInfo.InvariantCulture, out s_d) && 
-                double.TryParse(w, System.Globalization.NumberStyles.Float, 
-                System.Globalization.CultureInfo.InvariantCulture, out w_d))
+            if (double.TryParse(textX, System.Globalization.NumberStyles.Float, 
+                System.Globalization.CultureInfo.InvariantCulture, out numberX) && 
+                double.TryParse(textY, System.Globalization.NumberStyles.Float, 
+                System.Globalization.CultureInfo.InvariantCulture, out numberY))
             {
-                result = s_d.CompareTo(w_d);
+                result = numberX.CompareTo(numberY);
             }
             else
             {
-                result = string.Compare(s, w, StringComparison.OrdinalIgnoreCase);
+                result = string.Compare(textX, textY, StringComparison.OrdinalIgnoreCase);
             }
             
             // Return reversed result if in Descending order
